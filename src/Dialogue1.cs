@@ -30,7 +30,7 @@ public class Dialogue1 : MonoBehaviour
         PlayerPrefs.SetInt("scenenum", 1);
         // The file is read from under the data folder, so it must be present next to the build at
         // run time.
-        path = Application.dataPath + "\\Texts\\dialogue1.txt";
+        path = Application.dataPath + "/Texts/dialogue1.txt";
         // Splits on "\n" only, so with CRLF line endings each line keeps a trailing "\r"; the
         // reaction tag cases below rely on it.
         dialogue1 = File.ReadAllText(path).Split("\n");

@@ -92,7 +92,7 @@ public class Dialogue2 : MonoBehaviour
     {
         // Stores the current chapter number in PlayerPrefs, so it persists across sessions.
         PlayerPrefs.SetInt("scenenum",2);
-        path = Application.dataPath + "\\Texts\\dialogue2.txt";
+        path = Application.dataPath + "/Texts/dialogue2.txt";
         // Splitting on '\n' alone leaves a trailing '\r' on each line of a CRLF file. The reaction
         // tags in events() are matched with that '\r' included.
         dialogue1 = File.ReadAllText(path).Split('\n');

@@ -83,7 +83,7 @@ public class Dialogue3 : MonoBehaviour
     {
         // Stores the current chapter number in PlayerPrefs.
         PlayerPrefs.SetInt("scenenum",3);
-        path = UnityEngine.Application.dataPath + "\\Texts\\dialogue3.txt";
+        path = UnityEngine.Application.dataPath + "/Texts/dialogue3.txt";
         // Lines keep their trailing '\r' from CRLF files, and the reaction tags below include it.
         dialogue1 = File.ReadAllText(path).Split('\n');
         lighter();
