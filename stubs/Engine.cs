@@ -68,7 +68,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { Space, Return, E, LeftShift, Escape, LeftArrow, RightArrow }
+    public enum KeyCode { Space, E, LeftShift, Escape, LeftArrow, RightArrow }
 
     public static class Input
     {
