@@ -24,7 +24,7 @@ public class Dialogue1 : MonoBehaviour
     /// </summary>
     [SerializeField] private Sprite newSprite, i1, i2, i3, i4, i5, i51, i6, i7, i8, i9, i10, oi1, oi3, oi4, a1, a2, a3, a4, a5, a6, a7, a8, oa1, oa6, oa7;
     private string react;
-    private bool playkey = true, unpresskey = true;
+    private bool playkey = true, unpresskey = true, oldplaykey;
     private void Start()
     {
         PlayerPrefs.SetInt("scenenum", 1);
@@ -73,13 +73,16 @@ public class Dialogue1 : MonoBehaviour
         else autokey = false;
         if (Input.GetKey(KeyCode.Escape) && !esckey)
         {
+            oldplaykey = playkey;
             playkey = false;
             esckey = true;
             Settings.GetComponent<Settings>().open();
         }
         if (!Settings.activeSelf && esckey)
         {
-            playkey = true;
+            // On the first frame after the close, playback resumes only if it was on when the
+            // panel opened, so an exploration pause stays paused.
+            if (time1 == 0 && oldplaykey) playkey = true;
             time1 += Time.deltaTime;
             // After the settings panel closes, Escape is ignored for half a second so the key
             // still being held does not reopen the panel right away.
@@ -297,9 +300,8 @@ public class Dialogue1 : MonoBehaviour
         }
         if (dialogue1[i].Contains(": "))
         {
-            // Takes the part before ": " as the speaker name and the part after it as the text;
-            // any further ": " in the text is dropped.
-            message = dialogue1[i].Split(": ");
+            // Takes the part before the first ": " as the speaker name and the rest as the text.
+            message = dialogue1[i].Split(": ", 2);
             // This speaker gets one colour scheme and every other speaker gets the second; the
             // bubble, name, text and auto button always share one colour.
             if (message[0] == "Лана")

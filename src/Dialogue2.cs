@@ -52,6 +52,7 @@ public class Dialogue2 : MonoBehaviour
     private float time1;
     private bool autokey;
     private bool esckey;
+    private bool oldplaykey;
 
     private SpriteRenderer spriteRenderer;
     [SerializeField] private Sprite backgroundendspr;
@@ -156,16 +157,18 @@ public class Dialogue2 : MonoBehaviour
         // closes.
         if (Input.GetKey(KeyCode.Escape) && !esckey)
         {
+            oldplaykey=playkey;
             playkey=false;
             esckey=true;
             Settings.GetComponent<Settings>().open();
         }
 
-        // After settings close, dialogue resumes at once. Escape stays locked for about 0.5 s
-        // more, so a held key does not reopen the panel.
+        // After settings close, dialogue resumes at once if it was playing when they opened; an
+        // exploration pause stays paused. Escape stays locked for about 0.5 s more, so a held key
+        // does not reopen the panel.
         if (!Settings.activeSelf && esckey)
         {
-            playkey=true;
+            if (time1==0 && oldplaykey) playkey=true;
             time1=time1+Time.deltaTime;
             if (time1>0.5)
             {
@@ -421,7 +424,7 @@ public class Dialogue2 : MonoBehaviour
         //symboltext
         if (dialogue1[i].Contains(": "))
         {
-            message=dialogue1[i].Split(": ");
+            message=dialogue1[i].Split(": ", 2);
             if (message[0]=="Лана")
             {
                 textInBubble.color=new Color32(1,255,130,255);

@@ -338,7 +338,7 @@ public class Dialogue3 : MonoBehaviour
         //symboltext
         if (dialogue1[i].Contains(": "))
         {
-            message=dialogue1[i].Split(": ");
+            message=dialogue1[i].Split(": ", 2);
             if (message[0]=="Лана")
             {
                 textInBubble.color=new Color32(1,255,130,255);

@@ -91,20 +91,19 @@ public class Interact2 : MonoBehaviour
             la.SetActive(false);
             okno.SetActive(true);
         }
-        // okno stays active for steps 9 to 11. The blocks run in order within one Update, so E
-        // held here can advance 9 to 10 to 11 in a single frame.
+        // okno stays active for steps 9 to 11, so else keeps them to one step a frame.
         if (GetComponent<BoxCollider2D>().IsTouching(okno.GetComponent<BoxCollider2D>()) && Input.GetKey(KeyCode.E) && quest == 9)
         {
             quest = 10;
             canvas.GetComponent<Dialogue2>().play();
         }
-        if (GetComponent<BoxCollider2D>().IsTouching(okno.GetComponent<BoxCollider2D>()) && Input.GetKey(KeyCode.E) && quest == 10)
+        else if (GetComponent<BoxCollider2D>().IsTouching(okno.GetComponent<BoxCollider2D>()) && Input.GetKey(KeyCode.E) && quest == 10)
         {
             quest = 11;
             canvas.GetComponent<Dialogue2>().play();
         }
         // quest is not raised past 11, so this plays again on every frame E is held near okno.
-        if (GetComponent<BoxCollider2D>().IsTouching(okno.GetComponent<BoxCollider2D>()) && Input.GetKey(KeyCode.E) && quest == 11)
+        else if (GetComponent<BoxCollider2D>().IsTouching(okno.GetComponent<BoxCollider2D>()) && Input.GetKey(KeyCode.E) && quest == 11)
         {
             canvas.GetComponent<Dialogue2>().play();
         }

@@ -106,6 +106,8 @@ public class GameTests
         Assert.True(Find("player").activeSelf);
         Advance(1);
         Assert.False(Find("Text").activeSelf);
+        OpenAndCloseSettings();
+        Assert.False(Find("Text").activeSelf);
         WalkTo("item1");
         Press(KeyCode.E);
         Assert.True(Find("Text").activeSelf);
@@ -124,6 +126,7 @@ public class GameTests
     {
         Start(2);
         Advance(9);
+        OpenAndCloseSettings();
         foreach ((string target, bool e, int lines, string background) in Quest)
         {
             Assert.False(Find("Text").activeSelf);
@@ -317,6 +320,17 @@ public class GameTests
     {
         Engine.Frame(key);
         Engine.Frame();
+    }
+
+    /// <summary>
+    /// Opens the settings, closes them once Escape is let through again and runs a frame after.
+    /// </summary>
+    private static void OpenAndCloseSettings()
+    {
+        Press(KeyCode.Escape);
+        Frames(31);
+        Press(KeyCode.Escape);
+        Frames(1);
     }
 
     private static void Advance(int lines)
