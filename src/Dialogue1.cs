@@ -14,7 +14,7 @@ public class Dialogue1 : MonoBehaviour
     [SerializeField] private Image black, TextBubble, CutScene;
     [SerializeField] private Button Autobutton;
     [SerializeField] private GameObject player, background;
-    private string[] dialogue1, message;
+    private string[] dialogue, message;
     private string path;
     private float time, time1;
     private bool autokey, esckey;
@@ -33,7 +33,7 @@ public class Dialogue1 : MonoBehaviour
         path = Application.dataPath + "/Texts/dialogue1.txt";
         // Splits on "\n" only, so with CRLF line endings each line keeps a trailing "\r"; the
         // reaction tag cases below rely on it.
-        dialogue1 = File.ReadAllText(path).Split("\n");
+        dialogue = File.ReadAllText(path).Split("\n");
         lighter();
         
     }
@@ -101,16 +101,16 @@ public class Dialogue1 : MonoBehaviour
             // Auto waits in proportion to the previous line's length; with autospeed 20, a
             // 60-character line advances after 3 seconds. An autospeed of zero makes the limit
             // infinite, so auto never advances.
-            if (time > dialogue1[i - 1].Length/symbpersec && i < dialogue1.Length) events();
+            if (time > dialogue[i - 1].Length/symbpersec && i < dialogue.Length) events();
         }
         // unpresskey makes one key press advance one line; it is set again only when every key has
         // been released.
-        if (Input.anyKey && !Input.GetKey(KeyCode.LeftShift) && !Input.GetKey(KeyCode.Escape) && i < dialogue1.Length && unpresskey)
+        if (Input.anyKey && !Input.GetKey(KeyCode.LeftShift) && !Input.GetKey(KeyCode.Escape) && i < dialogue.Length && unpresskey)
         {
             unpresskey = false;
             events();
         }
-        if (Input.GetKey(KeyCode.LeftShift) && i < dialogue1.Length)
+        if (Input.GetKey(KeyCode.LeftShift) && i < dialogue.Length)
         {
             time += Time.deltaTime;
             // Holding LeftShift advances every 1/shiftspeed seconds, for example every 0.1 s at a
@@ -187,12 +187,12 @@ public class Dialogue1 : MonoBehaviour
         // Checked after the case block, which may have moved i forward, so index i may differ from
         // the value that was switched on. On the last line i can reach the array length and this
         // indexing would throw.
-        if (dialogue1[i].Contains("$"))
+        if (dialogue[i].Contains("$"))
         {
             // The tag after "$" chooses a portrait, and the line is cut so that only the text
             // before "$" is shown, both now and if the line is read again.
-            react = dialogue1[i].Split("$")[1];
-            dialogue1[i] = dialogue1[i].Split("$")[0];
+            react = dialogue[i].Split("$")[1];
+            dialogue[i] = dialogue[i].Split("$")[0];
 
             switch (react)
             {
@@ -298,10 +298,10 @@ public class Dialogue1 : MonoBehaviour
                     break;
             }
         }
-        if (dialogue1[i].Contains(": "))
+        if (dialogue[i].Contains(": "))
         {
             // Takes the part before the first ": " as the speaker name and the rest as the text.
-            message = dialogue1[i].Split(": ", 2);
+            message = dialogue[i].Split(": ", 2);
             // This speaker gets one colour scheme and every other speaker gets the second; the
             // bubble, name, text and auto button always share one colour.
             if (message[0] == "Лана")
@@ -325,7 +325,7 @@ public class Dialogue1 : MonoBehaviour
         {
             // Lines without a speaker show "..." in place of the name and use the default colour.
             nameCharacter.text = "...";
-            textInBubble.text = dialogue1[i];
+            textInBubble.text = dialogue[i];
             textInBubble.color = new Color32(54, 254, 231, 255);
             nameCharacter.color = new Color32(54, 254, 231, 255);
             TextBubble.color = new Color32(54, 254, 231, 255);

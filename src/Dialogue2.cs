@@ -44,7 +44,7 @@ public class Dialogue2 : MonoBehaviour
     [SerializeField] private GameObject player;
     [SerializeField] private GameObject backgroundend;
 
-    private string[] dialogue1;
+    private string[] dialogue;
     private string[] message;
     private string path;
 
@@ -96,7 +96,7 @@ public class Dialogue2 : MonoBehaviour
         path = Application.dataPath + "/Texts/dialogue2.txt";
         // Splitting on '\n' alone leaves a trailing '\r' on each line of a CRLF file. The reaction
         // tags in events() are matched with that '\r' included.
-        dialogue1 = File.ReadAllText(path).Split('\n');
+        dialogue = File.ReadAllText(path).Split('\n');
         lighter();
     }
 
@@ -190,7 +190,7 @@ public class Dialogue2 : MonoBehaviour
             time=time+Time.deltaTime;
             // The auto-play delay grows with the length of the line just shown. Example: 40
             // characters at an autospeed of 20 gives 2 seconds.
-            if (time>dialogue1[i-1].Length/symbpersec && i<dialogue1.Length)
+            if (time>dialogue[i-1].Length/symbpersec && i<dialogue.Length)
             {
                 events();
             }
@@ -199,7 +199,7 @@ public class Dialogue2 : MonoBehaviour
         // Shift and Escape are excluded, so fast-forward and settings are not read as a normal
         // advance.
         if (Input.anyKey && !Input.GetKey(KeyCode.LeftShift) 
-        && !Input.GetKey(KeyCode.Escape) && i<dialogue1.Length && unpresskey)
+        && !Input.GetKey(KeyCode.Escape) && i<dialogue.Length && unpresskey)
         {
             unpresskey=false;
             events();
@@ -207,7 +207,7 @@ public class Dialogue2 : MonoBehaviour
 
         // Fast-forward ignores unpresskey and steps at a fixed rate. Example: a shiftspeed of 10
         // gives one line every 0.1 s.
-        if (Input.GetKey(KeyCode.LeftShift) && i<dialogue1.Length)
+        if (Input.GetKey(KeyCode.LeftShift) && i<dialogue.Length)
         {
             time=time+Time.deltaTime;
             if (time>1/speedLeftShift) 
@@ -312,10 +312,10 @@ public class Dialogue2 : MonoBehaviour
         }
 
             //spriteReactions
-            if (dialogue1[i].Contains("$"))
+            if (dialogue[i].Contains("$"))
             {
-                react=dialogue1[i].Split('$')[1];
-                dialogue1[i]=dialogue1[i].Split('$')[0];
+                react=dialogue[i].Split('$')[1];
+                dialogue[i]=dialogue[i].Split('$')[0];
                 switch (react)
                 {
                     case "(а1)\r":
@@ -422,9 +422,9 @@ public class Dialogue2 : MonoBehaviour
             }
 
         //symboltext
-        if (dialogue1[i].Contains(": "))
+        if (dialogue[i].Contains(": "))
         {
-            message=dialogue1[i].Split(": ", 2);
+            message=dialogue[i].Split(": ", 2);
             if (message[0]=="Лана")
             {
                 textInBubble.color=new Color32(1,255,130,255);
@@ -452,7 +452,7 @@ public class Dialogue2 : MonoBehaviour
         else
         {
             nameCharacter.text="...";
-            textInBubble.text=dialogue1[i];
+            textInBubble.text=dialogue[i];
             textInBubble.color=new Color32(54,254,231,255);
             nameCharacter.color=new Color32(54,254,231,255);
             TextBubble.color=new Color32(54,254,231,255);

@@ -40,7 +40,7 @@ public class Dialogue3 : MonoBehaviour
     [SerializeField] private Image CutScene;
     [SerializeField] private Button Autobutton;
 
-    private string[] dialogue1;
+    private string[] dialogue;
     private string[] message;
     private string path;
 
@@ -85,7 +85,7 @@ public class Dialogue3 : MonoBehaviour
         PlayerPrefs.SetInt("scenenum",3);
         path = UnityEngine.Application.dataPath + "/Texts/dialogue3.txt";
         // Lines keep their trailing '\r' from CRLF files, and the reaction tags below include it.
-        dialogue1 = File.ReadAllText(path).Split('\n');
+        dialogue = File.ReadAllText(path).Split('\n');
         lighter();
     }
 
@@ -161,7 +161,7 @@ public class Dialogue3 : MonoBehaviour
             time=time+Time.deltaTime;
             // Auto delay equals the previous line's length divided by autospeed. Example: 30
             // characters at 15 per second gives 2 seconds.
-            if (time>dialogue1[i-1].Length/symbpersec && i<dialogue1.Length)
+            if (time>dialogue[i-1].Length/symbpersec && i<dialogue.Length)
             {
                events();
             }
@@ -169,7 +169,7 @@ public class Dialogue3 : MonoBehaviour
 
         // Shift and Escape are left to fast-forward and settings.
         if (Input.anyKey && !Input.GetKey(KeyCode.LeftShift) 
-        && !Input.GetKey(KeyCode.Escape) && i<dialogue1.Length && unpresskey)
+        && !Input.GetKey(KeyCode.Escape) && i<dialogue.Length && unpresskey)
         {
             unpresskey=false;
             events();
@@ -177,7 +177,7 @@ public class Dialogue3 : MonoBehaviour
 
         // Fast-forward steps every 1/shiftspeed seconds while held. Example: a shiftspeed of 5
         // gives 0.2 s.
-        if (Input.GetKey(KeyCode.LeftShift) && i<dialogue1.Length)
+        if (Input.GetKey(KeyCode.LeftShift) && i<dialogue.Length)
         {
             time=time+Time.deltaTime;
             if (time>1/speedLeftShift) 
@@ -226,10 +226,10 @@ public class Dialogue3 : MonoBehaviour
         }
 
             //spriteReactions
-            if (dialogue1[i].Contains("$"))
+            if (dialogue[i].Contains("$"))
             {
-                react=dialogue1[i].Split('$')[1];
-                dialogue1[i]=dialogue1[i].Split('$')[0];
+                react=dialogue[i].Split('$')[1];
+                dialogue[i]=dialogue[i].Split('$')[0];
                 switch (react)
                 {
                     case "(а1)\r":
@@ -336,9 +336,9 @@ public class Dialogue3 : MonoBehaviour
             }
 
         //symboltext
-        if (dialogue1[i].Contains(": "))
+        if (dialogue[i].Contains(": "))
         {
-            message=dialogue1[i].Split(": ", 2);
+            message=dialogue[i].Split(": ", 2);
             if (message[0]=="Лана")
             {
                 textInBubble.color=new Color32(1,255,130,255);
@@ -359,7 +359,7 @@ public class Dialogue3 : MonoBehaviour
         else
         {
             nameCharacter.text="...";
-            textInBubble.text=dialogue1[i];
+            textInBubble.text=dialogue[i];
             textInBubble.color=new Color32(54,254,231,255);
             nameCharacter.color=new Color32(54,254,231,255);
             TextBubble.color=new Color32(54,254,231,255);
