@@ -339,13 +339,11 @@ public class Dialogue1 : MonoBehaviour
     {
         // Needs Lighter and Darker components on the black image; each call starts a new fade
         // coroutine on this object.
-        Lighter a = black.GetComponent<Lighter>();
-        StartCoroutine(a.make());
+        StartCoroutine(black.GetComponent<Lighter>().make());
     }
     private void darker()
     {
-        Darker a = black.GetComponent<Darker>();
-        StartCoroutine(a.Make());
+        StartCoroutine(black.GetComponent<Darker>().Make());
     }
     /// <summary>
     /// Flips the stored auto setting; Update picks it up from PlayerPrefs on the next frame.

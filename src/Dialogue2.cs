@@ -468,13 +468,11 @@ public class Dialogue2 : MonoBehaviour
 
     void lighter()
     {
-        Lighter lig = black.GetComponent<Lighter>();
-        StartCoroutine(lig.make());
+        StartCoroutine(black.GetComponent<Lighter>().make());
     }
     void darker()
     {
-        Darker dig = black.GetComponent<Darker>();
-        StartCoroutine(dig.Make());
+        StartCoroutine(black.GetComponent<Darker>().Make());
     }
 
     /// <summary>

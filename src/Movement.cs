@@ -32,10 +32,9 @@ public class Movement : MonoBehaviour
             animator.Play("LinaIdle");
         }
 
-        Vector2 position = new Vector2(hMove, 0);
         // With speed 5 and full input this moves 5 units per second. It changes the transform
         // directly, not the Rigidbody velocity.
-        transform.Translate(position * speed * Time.deltaTime);
+        transform.Translate(new Vector2(hMove, 0) * speed * Time.deltaTime);
 
     }
 }

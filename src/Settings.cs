@@ -29,7 +29,7 @@ public class Settings : MonoBehaviour
     {
         gameObject.SetActive(true);
         // Stored 1 means on; a missing key reads 0, so off.
-        autodefault.isOn = PlayerPrefs.GetInt("autodefault") == 1 ? true : false;
+        autodefault.isOn = PlayerPrefs.GetInt("autodefault") == 1;
         autospeed.value = PlayerPrefs.GetFloat("autospeed");
         shiftspeed.value = PlayerPrefs.GetFloat("shiftspeed");
         // Rounded to two decimals, e.g. 1.236 shows as 1.24.
