@@ -1,9 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
-using TMPro;
-using UnityEngine.Networking;
 
 public class Darker : MonoBehaviour
 {

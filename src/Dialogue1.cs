@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using TMPro;
-using UnityEngine.Networking;
 using System.IO;
 
 public class Dialogue1 : MonoBehaviour

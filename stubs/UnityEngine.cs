@@ -200,14 +200,6 @@ namespace UnityEngine
     public class AudioListener : Behaviour { }
 }
 
-namespace UnityEngine.Networking
-{
-    /// <summary>
-    /// Unused: src/ names this namespace only in a using, which needs a type in it.
-    /// </summary>
-    public class UnityWebRequest { }
-}
-
 namespace UnityEngine.Events
 {
     public class UnityEvent
