@@ -15,7 +15,7 @@ public class Dialogue1 : MonoBehaviour
     [SerializeField] private GameObject player, background;
     private string[] dialogue, message;
     private string path;
-    private float time, time1;
+    private float time, esctime;
     private bool autokey, esckey;
     private SpriteRenderer spriteRenderer;
     /// <summary>
@@ -81,13 +81,13 @@ public class Dialogue1 : MonoBehaviour
         {
             // On the first frame after the close, playback resumes only if it was on when the
             // panel opened, so an exploration pause stays paused.
-            if (time1 == 0 && oldplaykey) playkey = true;
-            time1 += Time.deltaTime;
+            if (esctime == 0 && oldplaykey) playkey = true;
+            esctime += Time.deltaTime;
             // After the settings panel closes, Escape is ignored for half a second so the key
             // still being held does not reopen the panel right away.
-            if (time1 > 0.5f)
+            if (esctime > 0.5f)
             {
-                time1 = 0;
+                esctime = 0;
                 esckey = false;
             }
         }

@@ -49,7 +49,7 @@ public class Dialogue2 : MonoBehaviour
     private string path;
 
     private float time;
-    private float time1;
+    private float esctime;
     private bool autokey;
     private bool esckey;
     private bool oldplaykey;
@@ -168,11 +168,11 @@ public class Dialogue2 : MonoBehaviour
         // does not reopen the panel.
         if (!Settings.activeSelf && esckey)
         {
-            if (time1==0 && oldplaykey) playkey=true;
-            time1=time1+Time.deltaTime;
-            if (time1>0.5)
+            if (esctime==0 && oldplaykey) playkey=true;
+            esctime=esctime+Time.deltaTime;
+            if (esctime>0.5)
             {
-                time1=0;
+                esctime=0;
                 esckey=false;
             }
         }

@@ -45,7 +45,7 @@ public class Dialogue3 : MonoBehaviour
     private string path;
 
     private float time;
-    private float time1;
+    private float esctime;
     private bool autokey;
     private bool esckey;
 
@@ -144,10 +144,10 @@ public class Dialogue3 : MonoBehaviour
         if (!Settings.activeSelf && esckey)
         {
             playkey=true;
-            time1=time1+Time.deltaTime;
-            if (time1>0.5)
+            esctime=esctime+Time.deltaTime;
+            if (esctime>0.5)
             {
-                time1=0;
+                esctime=0;
                 esckey=false;
             }
         }
